@@ -106,14 +106,14 @@ namespace proLoveRollColor
         /// </summary>
         private void __SetMandatoryCamera(Vector3 pos)
         {
-            tweener.Pause();
+            tweener?.Pause();
             tweener = null;
             m_isMoveing = false;
             m_camMain.transform.position = pos;
         }
         private void __SetMandatoryCameraRota(Vector3 rota)
         {
-            tweener.Pause();
+            tweener?.Pause();
             tweener = null;
             m_isMoveing = false;
             m_camMain.transform.rotation = Quaternion.Euler(rota);

@@ -279,7 +279,7 @@ namespace proLoveRollColor
             else if (_value >= 500000)
             {
                 // 500000 and above show tenths of millions truncated, so 1234567 gives 12 and then
-                // "1.2M"; 500000 itself shows "5.0M".
+                // "1.2M"; 500000 itself shows "0.5M".
                 int modulo = (int)(_value / 100000);
                 _sValue = ((float)modulo * 0.1f).ToString("0.0") + "M";
             }

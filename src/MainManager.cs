@@ -147,12 +147,12 @@ namespace proLoveRollColor
         }
 
         /// <summary>
-        /// Roll input is accepted only while State is Run. WinHandle sets Stop, so taps after a win
+        /// Roll input is accepted only while State is Runtime. WinHandle sets Stop, so taps after a win
         /// are ignored.
         /// </summary>
         public void RollSwitch(GameObject obj)
         {
-            if (State == GameState.Run)
+            if (State == GameState.Runtime)
                 __RollSwitch(obj);
         }
 

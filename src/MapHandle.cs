@@ -291,6 +291,11 @@ namespace proLoveRollColor {
         }
 
         private void __RemoveAtAll() {
+            if (m_listRoll != null) {
+                foreach (var data in m_listRoll) {
+                    data.handle.RemoveAtAll();
+                }
+            }
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace proLoveRollColor
                 if (isReward)
                 {
                     HB_JsonData hB_JsonData = Singleton<HB_DataManager>.Instance.ReadJsonData();
-                    hB_JsonData.vedioCount++;
+                    Singleton<HB_DataManager>.Instance.data.vedioCount++;
                     Singleton<HB_DataManager>.Instance.SaveByJson();
                     // The total shown is read from the saved data, so it matches the sum stored by
                     // the save below.

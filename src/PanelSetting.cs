@@ -23,8 +23,8 @@ namespace proLoveRollColor
             m_tranHand2 = m_myTran.Find("Toggle2/Head").transform;
 
             //初始状态
-            m_togSouce.isOn = PlayerPrefs.GetString("FMouseSwitch") == "true";
-            m_togSouceBg.isOn = PlayerPrefs.GetString("BGSoundSwitch") == "true";
+            m_togSouce.isOn = PlayerPrefs.GetString("FMouseSwitch") != "false";
+            m_togSouceBg.isOn = PlayerPrefs.GetString("BGSoundSwitch") != "false";
 
         }
         protected override void _AddEvent()

@@ -96,7 +96,8 @@ namespace proLoveRollColor
             if (HB_DataManager.Instance.data.TotleRedMoney < 99.2f && HB_DataManager.Instance.data.isOpenRedPacket)
             {
                 UIManager.Instance.ShowPanel<PanelRedEnvelope>(panelLevel.Normal);
-                if (m_intNeedSign < 7)
+                // The index has already moved on, so 1 means the 7th day was just signed.
+                if (m_intNeedSign != 1)
                 {
                     UIManager.Instance.SetRedEnvelopeCur(0.6f);
 
