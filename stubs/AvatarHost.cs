@@ -17,6 +17,11 @@ namespace Stubs
         /// </summary>
         public static void Start()
         {
+            __Start();
+        }
+
+        private static void __Start()
+        {
             if (m_listener != null)
             {
                 return;

@@ -16,6 +16,11 @@ namespace PathologicalGames
 
         public Transform Spawn(string prefabName)
         {
+            return __Spawn(prefabName);
+        }
+
+        private Transform __Spawn(string prefabName)
+        {
             var clone = Instantiate(transform.Find(prefabName).gameObject, transform);
             clone.SetActive(true);
             return clone.transform;

@@ -23,11 +23,21 @@ namespace WeChatNetwork
 
         public void WeChatLogin(string openId, Action<WeChatStruct> callback)
         {
+            __WeChatLogin(openId, callback);
+        }
+
+        public void WeChatTakeBonus(int userId, int money, Action<WeChatStruct> callback)
+        {
+            __WeChatTakeBonus(userId, money, callback);
+        }
+
+        private void __WeChatLogin(string openId, Action<WeChatStruct> callback)
+        {
             m_dicTaken.TryGetValue(openId, out var taken);
             callback(new WeChatStruct { code = 0, data = new WeChatData { total_amount = taken } });
         }
 
-        public void WeChatTakeBonus(int userId, int money, Action<WeChatStruct> callback)
+        private void __WeChatTakeBonus(int userId, int money, Action<WeChatStruct> callback)
         {
             m_dicTaken.TryGetValue(userId.ToString(), out var taken);
             m_dicTaken[userId.ToString()] = taken + money;

@@ -26,18 +26,23 @@ namespace lygame
 
         public static void openAd(string adId)
         {
-            if (!m_unavailable)
-            {
-                Debug.Log("ad: " + adId);
-            }
+            __OpenAd(adId, null, null);
         }
         public static void openAd(string adId, OpenAdResultCallback onResult, OnAdCloseCallback onClose)
         {
-            onResult(!m_unavailable);
+            __OpenAd(adId, onResult, onClose);
+        }
+
+        /// <summary>
+        /// A rewarded ad (with callbacks) is watched to its end.
+        /// </summary>
+        private static void __OpenAd(string adId, OpenAdResultCallback onResult, OnAdCloseCallback onClose)
+        {
+            onResult?.Invoke(!m_unavailable);
             if (!m_unavailable)
             {
                 Debug.Log("ad: " + adId);
-                onClose(true);
+                onClose?.Invoke(true);
             }
         }
     }

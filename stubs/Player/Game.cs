@@ -40,6 +40,19 @@ namespace Stubs
         /// </summary>
         public static void Boot(string dataPath)
         {
+            __Boot(dataPath);
+        }
+
+        /// <summary>
+        /// Runs one command; false after quit.
+        /// </summary>
+        public static bool Command(string line)
+        {
+            return __Command(line);
+        }
+
+        private static void __Boot(string dataPath)
+        {
             Engine.Reset(dataPath);
             lygame.LyAds.m_unavailable = false;
             foreach (var type in typeof(MainMono).Assembly.GetTypes())
@@ -66,10 +79,7 @@ namespace Stubs
             AvatarHost.Start();
         }
 
-        /// <summary>
-        /// Runs one command; false after quit.
-        /// </summary>
-        public static bool Command(string line)
+        private static bool __Command(string line)
         {
             var parts = line.Trim().Split(' ', 2);
             var arg = parts.Length > 1 ? parts[1].Trim() : "";

@@ -18,11 +18,20 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 pos)
         {
+            return __ScreenPointToRay(pos);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 pos)
+        {
+            return __WorldToScreenPoint(pos);
+        }
+
+        private Ray __ScreenPointToRay(Vector3 pos)
+        {
             float tan = Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
             var dir = new Vector3((pos.x / Screen.width * 2 - 1) * tan * Screen.width / Screen.height, (pos.y / Screen.height * 2 - 1) * tan, 1);
             return new Ray(transform.position, transform.rotation * dir);
         }
-        public Vector3 WorldToScreenPoint(Vector3 pos)
+        private Vector3 __WorldToScreenPoint(Vector3 pos)
         {
             float tan = Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
             var local = Quaternion.Inverse(transform.rotation) * (pos - transform.position);
@@ -153,16 +162,21 @@ namespace UnityEngine
 
         public void Play()
         {
+            __Play();
+        }
+        public void Stop()
+        {
+            m_playing = false;
+        }
+
+        private void __Play()
+        {
             m_playing = true;
             m_startTime = Time.time;
             if (clip != null)
             {
                 Debug.Log("audio: " + clip.name);
             }
-        }
-        public void Stop()
-        {
-            m_playing = false;
         }
     }
 }

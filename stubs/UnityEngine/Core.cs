@@ -153,6 +153,11 @@ namespace UnityEngine
         /// </summary>
         public Component AddComponent(Type type)
         {
+            return __AddComponent(type);
+        }
+
+        private Component __AddComponent(Type type)
+        {
             var com = (Component)Activator.CreateInstance(type);
             __Attach(com);
             Engine.__WakeTree(this);
@@ -285,11 +290,6 @@ namespace UnityEngine
             get => rotation.eulerAngles;
             set => rotation = Quaternion.Euler(value);
         }
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
 
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -301,15 +301,24 @@ namespace UnityEngine
             var local = Quaternion.Inverse(localRotation) * ((m_parent == null ? point : m_parent.InverseTransformPoint(point)) - localPosition);
             return new Vector3(local.x / localScale.x, local.y / localScale.y, local.z / localScale.z);
         }
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
 
         /// <summary>
         /// Moves this object under the parent (null: the scene root), at the end of its children.
         /// </summary>
         public void SetParent(Transform parent, bool worldPositionStays = true)
+        {
+            __SetParent(parent, worldPositionStays);
+        }
+
+        /// <summary>
+        /// A path of child names split by '/', searched among inactive children too.
+        /// </summary>
+        public Transform Find(string path)
+        {
+            return __Find(path);
+        }
+
+        private void __SetParent(Transform parent, bool worldPositionStays)
         {
             var pos = position;
             var rot = rotation;
@@ -337,10 +346,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// A path of child names split by '/', searched among inactive children too.
-        /// </summary>
-        public Transform Find(string path)
+        private Transform __Find(string path)
         {
             Transform cur = this;
             foreach (var part in path.Split('/'))

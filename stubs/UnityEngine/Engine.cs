@@ -31,6 +31,29 @@ namespace UnityEngine
 
         public static void Reset(string dataPath)
         {
+            __Reset(dataPath);
+        }
+
+        public static void Step()
+        {
+            __Step();
+        }
+
+        public static void Run(float seconds)
+        {
+            for (int i = 0; i < Math.Round(seconds / Time.deltaTime); i++)
+            {
+                __Step();
+            }
+        }
+
+        public static void Quit()
+        {
+            __Quit();
+        }
+
+        private static void __Reset(string dataPath)
+        {
             m_listRoot.Clear();
             m_listBehaviour.Clear();
             m_listDestroy.Clear();
@@ -48,20 +71,7 @@ namespace UnityEngine
             EventSystems.EventSystem.current = null;
         }
 
-        public static void Step()
-        {
-            __Step();
-        }
-
-        public static void Run(float seconds)
-        {
-            for (int i = 0; i < Math.Round(seconds / Time.deltaTime); i++)
-            {
-                __Step();
-            }
-        }
-
-        public static void Quit()
+        private static void __Quit()
         {
             foreach (var mono in m_listBehaviour.ToArray())
             {

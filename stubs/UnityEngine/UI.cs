@@ -147,6 +147,11 @@ namespace UnityEngine.UI
         /// </summary>
         public void SetNativeSize()
         {
+            __SetNativeSize();
+        }
+
+        private void __SetNativeSize()
+        {
             if (sprite != null && rectTransform != null)
             {
                 rectTransform.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height);
