@@ -54,7 +54,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = new Color(1, 1, 1);
     }
 
     public class Mesh : Object

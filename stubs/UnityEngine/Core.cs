@@ -43,10 +43,6 @@ namespace UnityEngine
         {
             return __Clone(original, null, false, Vector3.zero, Quaternion.identity);
         }
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return __Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-        }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
         {
             return __Clone(original, parent, true, position, rotation);
@@ -66,8 +62,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Clones a GameObject (or a component's GameObject) with its tree into the scene, or into
-        /// the asset being built; a zero rotation counts as none, as Unity normalises it.
+        /// Clones a GameObject with its tree into the scene; a zero rotation counts as none, as Unity
+        /// normalises it.
         /// </summary>
         private static Object __Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
         {
@@ -75,7 +71,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            var source = original is Component com ? com.gameObject : (GameObject)original;
+            var source = (GameObject)original;
             var clone = source.__CloneTree(parent);
             clone.name = source.name + "(Clone)";
             if (placed)
@@ -84,7 +80,7 @@ namespace UnityEngine
                 clone.transform.rotation = rotation.w == 0 && rotation.x == 0 && rotation.y == 0 && rotation.z == 0 ? Quaternion.identity : rotation;
             }
             Engine.__WakeTree(clone);
-            return original is Component ? clone.GetComponent(original.GetType()) : clone;
+            return clone;
         }
     }
 

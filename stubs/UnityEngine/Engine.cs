@@ -59,7 +59,6 @@ namespace UnityEngine
             m_listDestroy.Clear();
             m_listNextFrame.Clear();
             Time.time = 0;
-            Time.frameCount = 0;
             Input.__Reset();
             Random.InitState(0);
             Application.persistentDataPath = dataPath;
@@ -82,7 +81,6 @@ namespace UnityEngine
 
         private static void __Step()
         {
-            Time.frameCount++;
             Time.time += Time.deltaTime;
             Input.__BeginFrame();
             var next = m_listNextFrame.ToArray();
@@ -229,7 +227,6 @@ namespace UnityEngine
     {
         public static float deltaTime => 1f / 30;
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Screen

@@ -51,11 +51,6 @@ namespace UnityEngine.Networking
         public Result result;
         public string error;
 
-        public static UnityWebRequest Get(string uri)
-        {
-            return new UnityWebRequest { url = uri, downloadHandler = new DownloadHandler() };
-        }
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             return __SendWebRequest();

@@ -61,7 +61,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public GameObject pointerPress;
     }
 
     public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerClickHandler
@@ -97,12 +96,12 @@ namespace UnityEngine.EventSystems
             var target = Input.m_pressUI;
             if (target != null && Input.GetMouseButtonDown(0))
             {
-                __Execute<IPointerDownHandler>(target, h => h.OnPointerDown(new PointerEventData { pointerPress = target }));
+                __Execute<IPointerDownHandler>(target, h => h.OnPointerDown(new PointerEventData()));
             }
             if (target != null && Input.GetMouseButtonUp(0))
             {
                 Input.m_pressUI = null;
-                __Execute<IPointerClickHandler>(target, h => h.OnPointerClick(new PointerEventData { pointerPress = target }));
+                __Execute<IPointerClickHandler>(target, h => h.OnPointerClick(new PointerEventData()));
             }
         }
 
@@ -128,7 +127,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color = new Color(1, 1, 1);
         public RectTransform rectTransform => transform as RectTransform;
     }
 
