@@ -30,10 +30,12 @@ namespace Tests
         }
 
         /// <summary>
-        /// Spins until an envelope opens and returns what opening it pays.
+        /// Spins until an envelope opens and returns what opening it pays; the seed is fixed, so
+        /// that one comes within the ten chances.
         /// </summary>
         private string SpinToEnvelope()
         {
+            UnityEngine.Random.InitState(0);
             Run("click RoundBtn");
             while (Game.Find("PanelRedEnvelope") == null)
             {

@@ -60,7 +60,7 @@ namespace UnityEngine
             m_listNextFrame.Clear();
             Time.time = 0;
             Input.__Reset();
-            Random.InitState(0);
+            Random.InitState(Environment.TickCount);
             Application.persistentDataPath = dataPath;
             Directory.CreateDirectory(dataPath);
             PlayerPrefs.__Load();

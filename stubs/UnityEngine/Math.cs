@@ -164,7 +164,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// One seeded generator, so that runs repeat; the engine seeds it on every start.
+    /// One seeded generator; the engine seeds it from the clock on every start, as Unity does.
     /// </summary>
     public static class Random
     {
