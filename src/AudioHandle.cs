@@ -255,10 +255,14 @@ namespace proLoveRollColor
                 audioFr.Stop();
                 audioFr2.Stop();
                 audioFr3.Stop();
+                audioFr4.Stop();
+                audioFr5.Stop();
                 audioFrLoop.Stop();
                 CurIndex = -1;
                 CurIndex2 = -1;
                 CurIndex3 = -1;
+                CurIndex4 = -1;
+                CurIndex5 = -1;
                 CurIndexLoop = -1;
             }
         }

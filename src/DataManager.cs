@@ -167,7 +167,7 @@ namespace proLoveRollColor {
         /// </summary>
         private GameObject __CreateObj(string str, Transform panel)
         {
-            return UnityEngine.Object.Instantiate(Resources.Load(str), Vector3.zero, default(Quaternion), panel) as GameObject;
+            return UnityEngine.Object.Instantiate(Resources.Load(str), Vector3.zero, Quaternion.identity, panel) as GameObject;
         }
 
         /// <summary>

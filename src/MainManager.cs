@@ -22,6 +22,9 @@ namespace proLoveRollColor
             m_dicUpdate = new Dictionary<Action, UpdateEvent>();
             m_dicEFSwitchEvent = new Dictionary<Action<bool>, EFSwitchEvent>();
             m_dicOneSecondEvent = new Dictionary<Action, OneSecondEvent>();
+            m_UpdateEvent = null;
+            m_EFSwitchEvent = null;
+            m_OneSecondEvent = null;
             Mph = new MousePosHandle();
             Mph.SetCom(Com);
             Mph.Init();

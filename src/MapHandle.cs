@@ -162,14 +162,15 @@ namespace proLoveRollColor {
 
         /// <summary>
         /// Rolls up from the given position down to 0, one every 0.3 s; position 3 takes about 0.9
-        /// s before the last one starts.
+        /// s before the last one starts. A position past the top, left by taps or a second reset
+        /// meanwhile, moves down to the top.
         /// </summary>
         private void __RollUpIndex(int index) {
             m_listRoll[m_listOrder[index]].handle.StartRollUp();
             m_listOrder.RemoveAt(index);
             ToolsManager.Instance.DelayCall(0.3f, () => {
-                if (index > 0) {
-                    __RollUpIndex(--index);
+                if (index > 0 && m_listOrder.Count > 0) {
+                    __RollUpIndex(Math.Min(--index, m_listOrder.Count - 1));
                 }
             });
         }

@@ -82,9 +82,8 @@ namespace proLoveRollColor
         //判断是否点击UI
         private void __EtnerUICheck()
         {
-            // GetTouch(0) needs an active touch and throws when there is none, so this path
-            // depends on touch input.
-            int dd = Input.GetTouch(0).fingerId;
+            // With no touch, as with a mouse, -1 asks about the mouse pointer.
+            int dd = Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1;
             m_isEnterUI = UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(dd);
         }
         private void __RemoveAtAll()

@@ -85,7 +85,7 @@ namespace proLoveRollColor
             // The spawn position passed here is replaced by the local position on the next line,
             // 1000 units above the panel origin.
             GameObject go = GameObject.Instantiate(m_tranRain, new Vector3(Random.Range(-550, 200), 0, 0),
-                default, m_myTran);
+                Quaternion.identity, m_myTran);
             go.transform.localPosition = new Vector3(Random.Range(-550, 200), 1000, 0);
             Button btn = go.GetComponent<Button>();
             EventTriggerListener.Get(btn.gameObject).onDown += OnButtonClick;

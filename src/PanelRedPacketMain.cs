@@ -55,12 +55,12 @@ namespace proLoveRollColor
             amountTxts = new List<Text>();
 
             lvTipTxt = m_myGo.transform.Find("tip1/lvCountTxt").GetComponent<Text>();
-            // Each of the six texts takes one character of the dividend string. A string shorter
-            // than six characters makes Substring throw.
+            // Each of the six texts takes one character of the dividend string, padded to six
+            // characters ("005.50").
             for (int i = 0; i < 6; i++)
             {
                 amountTxts.Add(m_myGo.transform.Find($"DividendsBtn/countTxt/txt{i + 1}").GetComponent<Text>());
-                amountTxts[i].text = data.todayDividends.ToString().Substring(i,1);
+                amountTxts[i].text = data.todayDividends.ToString("000.00").Substring(i,1);
             }
            
             countTxt = m_myGo.transform.Find("GodBtn/bg/currentTxt").GetComponent<Text>();
@@ -202,7 +202,7 @@ namespace proLoveRollColor
             {
                 for (int i = 0; i < 6; i++)
                 {
-                    amountTxts[i].text = data.todayDividends.ToString().Substring(i, 1);
+                    amountTxts[i].text = data.todayDividends.ToString("000.00").Substring(i, 1);
                 }
                 
             }

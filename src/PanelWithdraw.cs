@@ -28,7 +28,7 @@ namespace proLoveRollColor
         Color txtColor;
         HB_JsonData data;
         List<Button> moneyBtns = new List<Button>();
-        int m_intMyOpenId;
+        string m_strMyOpenId;
         int m_intMyUserId;
 
 
@@ -168,7 +168,7 @@ namespace proLoveRollColor
             if (money == 0.3f)
             {
                 int count = 20;
-                if (data.vedioCount <= count)
+                if (data.vedioCount < count)
                 {
                     tixianBtn.enabled = true;
                     lygame.LyGames.showToast("不满足条件，要累积观看20次视频才能提现哦！");
@@ -204,8 +204,8 @@ namespace proLoveRollColor
                 //平台支持微信登录
                 lygame.OnLoginSuccessListener onLoginSuccessListener = (lygame.LoginInfo data) =>
                 {                  
-                    int.TryParse(data.openId,out m_intMyOpenId);
-                    __UsedOpenId2Server(m_intMyOpenId);
+                    m_strMyOpenId = data.openId;
+                    __UsedOpenId2Server(m_strMyOpenId);
 
                 };
                 lygame.OnLoginFailListener onLoginFailListener = (string data) =>
@@ -229,9 +229,9 @@ namespace proLoveRollColor
 
 
 
-        void __UsedOpenId2Server(int index)
+        void __UsedOpenId2Server(string index)
         {
-            WeChatSingleton.Instance.WeChatLogin(index.ToString(), (WeChatStruct info) =>
+            WeChatSingleton.Instance.WeChatLogin(index, (WeChatStruct info) =>
             {
                 if (info != null)
                 {
@@ -241,7 +241,7 @@ namespace proLoveRollColor
                         Debug.Log("提现超过总额");
                         tixianBtn.enabled = true;
                     }
-                    if (info.code == 0)
+                    else if (info.code == 0)
                     {
                         __ServerTakeBonus(index);
                     }
@@ -262,12 +262,12 @@ namespace proLoveRollColor
             });
         }
 
-        void __ServerTakeBonus(int userId)
+        void __ServerTakeBonus(string userId)
         {
             int money = 30;
             WeChatSingleton.Instance.WeChatTakeBonus(userId, money, (WeChatStruct info) =>
             {
-                if (info.code == 0)
+                if (info != null && info.code == 0)
                 {
                     Debug.Log("提现成功");
                     lygame.LyGames.showToast("提现成功");

@@ -249,6 +249,10 @@ namespace proLoveRollColor {
         /// </summary>
         /// <returns></returns>
         private bool __StartUnfold() {
+            // An unroll already running or finished is not started again.
+            if (m_state == RollState.Unfold) {
+                return false;
+            }
             __SetBoxData(m_dataOrigin);
             // Resumes from where a running roll-up got to, so only the applied steps are undone;
             // when fully rolled this is the last step.
@@ -266,6 +270,10 @@ namespace proLoveRollColor {
         /// </summary>
         /// <returns></returns>
         private bool __StartRollUp() {
+            // A roll-up already running or finished is not started again.
+            if (m_state == RollState.RollUp) {
+                return false;
+            }
             // Resumes from where a running unroll got to; when fully unrolled this gives 0,
             // replaying every step.
             m_AnimPragressRollUp = m_AnimPragressUnfold + 1;

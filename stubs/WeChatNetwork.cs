@@ -26,7 +26,7 @@ namespace WeChatNetwork
             __WeChatLogin(openId, callback);
         }
 
-        public void WeChatTakeBonus(int userId, int money, Action<WeChatStruct> callback)
+        public void WeChatTakeBonus(string userId, int money, Action<WeChatStruct> callback)
         {
             __WeChatTakeBonus(userId, money, callback);
         }
@@ -37,10 +37,10 @@ namespace WeChatNetwork
             callback(new WeChatStruct { code = 0, data = new WeChatData { total_amount = taken } });
         }
 
-        private void __WeChatTakeBonus(int userId, int money, Action<WeChatStruct> callback)
+        private void __WeChatTakeBonus(string userId, int money, Action<WeChatStruct> callback)
         {
-            m_dicTaken.TryGetValue(userId.ToString(), out var taken);
-            m_dicTaken[userId.ToString()] = taken + money;
+            m_dicTaken.TryGetValue(userId, out var taken);
+            m_dicTaken[userId] = taken + money;
             callback(new WeChatStruct { code = 0, data = new WeChatData { total_amount = taken + money } });
         }
     }

@@ -50,6 +50,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ResetPressedTwiceOrTappedDuringItRollsEverythingBack()
+        {
+            Boot();
+            Run("tap RollGroup/0", "tap RollGroup/1", "tap RollGroup/3", "wait 1");
+            Run("click BtnReset", "wait 0.1", "click BtnReset", "wait 2");
+            Assert.Contains("str:2,", Run("tap RollGroup/2"));
+            Run("tap RollGroup/0", "tap RollGroup/1", "wait 1", "click BtnReset", "wait 0.1", "tap RollGroup/0", "wait 2");
+            Assert.Contains("str:3,", Run("tap RollGroup/3"));
+        }
+
+        [Fact]
         public void SettingsSwitchAndKeepSound()
         {
             Boot();

@@ -38,6 +38,15 @@ namespace Tests
         }
 
         [Fact]
+        public void HubPadsASmallDividendToSixDigits()
+        {
+            Boot(data: "{\"todayDividends\":5.5}");
+            Assert.Equal("0", Shown("countTxt/txt1"));
+            Assert.Equal("5", Shown("countTxt/txt3"));
+            Assert.Equal("0", Shown("countTxt/txt6"));
+        }
+
+        [Fact]
         public void ScrollTipsAddDividendsAndSaveThem()
         {
             Boot();

@@ -89,6 +89,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AStripAskedTwiceRollsOrUnrollsOnce()
+        {
+            Boot();
+            var obj = new GameObject("strip", typeof(MeshFilter), typeof(BoxCollider));
+            var filter = obj.GetComponent<MeshFilter>();
+            filter.sharedMesh = Game.Find("RollGroup/3").GetComponent<MeshFilter>().sharedMesh;
+            var handle = new RollMeshHandle();
+            handle.Init(obj);
+            var rolled = filter.mesh.vertices;
+            Assert.False(handle.StartRollUp());
+            Run("wait 1");
+            Assert.All(filter.mesh.vertices.Zip(rolled), p => Assert.True(Vector3.Distance(p.First, p.Second) < 1e-3f));
+            Assert.True(handle.StartUnfold());
+            Run("wait 0.1");
+            Assert.False(handle.StartUnfold());
+            Run("wait 1");
+            Assert.All(filter.mesh.vertices.Zip(filter.sharedMesh.vertices), p => Assert.True(Vector3.Distance(p.First, p.Second) < 1e-3f));
+        }
+
+        [Fact]
         public void TheFifteenthLevelPaysThreeCoins()
         {
             Boot("{\"CurLevel\":14}");

@@ -28,12 +28,17 @@ namespace Tests
             Assert.Null(Game.Find("bg/tipUI"));
             Run("click PanelWithdraw/bg/backBtn");
             Assert.Null(Game.Find("PanelWithdraw"));
+            Boot(data: "{\"vedioCount\":21,\"TotleRedMoney\":1.0}");
+            var output = Run("click withdrawBtn", "click tixianBtn");
+            Assert.Contains("toast: 提现超过总额", output);
+            Assert.DoesNotContain("提现成功", output);
+            Assert.Equal("1.00元", Shown("tip2/nowCount"));
         }
 
         [Fact]
-        public void TheTaskNeedsMoreThanTwentyVideos()
+        public void TheTaskNeedsTwentyVideos()
         {
-            Boot(data: "{\"vedioCount\":20,\"TotleRedMoney\":1.0}");
+            Boot(data: "{\"vedioCount\":19,\"TotleRedMoney\":1.0}");
             Run("click withdrawBtn");
             Assert.Contains("toast: 不满足条件，要累积观看20次视频才能提现哦！", Run("click tixianBtn"));
             Assert.Contains("toast: 不满足条件", Run("click tixianBtn"));
