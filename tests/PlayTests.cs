@@ -17,6 +17,11 @@ namespace Tests
             return Run(strips.Select(i => "tap RollGroup/" + i).ToArray());
         }
 
+        private static void AssertClose(Vector3[] actual, Vector3[] expected)
+        {
+            Assert.All(actual.Zip(expected), p => Assert.True(Vector3.Distance(p.First, p.Second) < 1e-3f));
+        }
+
         [Fact]
         public void TapsUnrollAndARightOrderWinsTheNextLevel()
         {
@@ -82,10 +87,10 @@ namespace Tests
             Tap(3);
             Run("wait 1");
             var flat = filter.sharedMesh.vertices;
-            Assert.All(filter.mesh.vertices.Zip(flat), p => Assert.True(Vector3.Distance(p.First, p.Second) < 1e-3f));
+            AssertClose(filter.mesh.vertices, flat);
             Tap(3);
             Run("wait 1");
-            Assert.All(filter.mesh.vertices.Zip(rolled), p => Assert.True(Vector3.Distance(p.First, p.Second) < 1e-3f));
+            AssertClose(filter.mesh.vertices, rolled);
         }
 
         [Fact]
@@ -100,12 +105,12 @@ namespace Tests
             var rolled = filter.mesh.vertices;
             Assert.False(handle.StartRollUp());
             Run("wait 1");
-            Assert.All(filter.mesh.vertices.Zip(rolled), p => Assert.True(Vector3.Distance(p.First, p.Second) < 1e-3f));
+            AssertClose(filter.mesh.vertices, rolled);
             Assert.True(handle.StartUnfold());
             Run("wait 0.1");
             Assert.False(handle.StartUnfold());
             Run("wait 1");
-            Assert.All(filter.mesh.vertices.Zip(filter.sharedMesh.vertices), p => Assert.True(Vector3.Distance(p.First, p.Second) < 1e-3f));
+            AssertClose(filter.mesh.vertices, filter.sharedMesh.vertices);
         }
 
         [Fact]
