@@ -269,19 +269,19 @@ namespace proLoveRollColor
         {
             // Values up to 1000 print as they are; 1001 to 499999 show tenths of thousands, so
             // 12345 gives 123 and then "12.3K".
-            float _value = (float)_money;
+            float _value = _money;
             string _sValue = _value.ToString();
             if (_value > 1000 && _value < 500000)
             {
                 int modulo = (int)(_value / 100);
-                _sValue = ((float)modulo * 0.1f).ToString("0.0") + "K";
+                _sValue = (modulo * 0.1f).ToString("0.0") + "K";
             }
             else if (_value >= 500000)
             {
                 // 500000 and above show tenths of millions truncated, so 1234567 gives 12 and then
                 // "1.2M"; 500000 itself shows "0.5M".
                 int modulo = (int)(_value / 100000);
-                _sValue = ((float)modulo * 0.1f).ToString("0.0") + "M";
+                _sValue = (modulo * 0.1f).ToString("0.0") + "M";
             }
             return _sValue;
         }

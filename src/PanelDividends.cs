@@ -83,9 +83,9 @@ namespace proLoveRollColor
         protected override void _AddEvent()
         {
             base._AddEvent();
-            this.m_btnBack.onClick.AddListener(new UnityEngine.Events.UnityAction(this.__OnBack));
-            this.m_btnTips1.onClick.AddListener(new UnityEngine.Events.UnityAction(this.__ShowTip));
-            this.m_btnTips2.onClick.AddListener(new UnityEngine.Events.UnityAction(this.__ShowTip));
+            this.m_btnBack.onClick.AddListener(this.__OnBack);
+            this.m_btnTips1.onClick.AddListener(this.__ShowTip);
+            this.m_btnTips2.onClick.AddListener(this.__ShowTip);
         }
         private void __ShowTip()
         {

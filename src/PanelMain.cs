@@ -48,8 +48,8 @@ namespace proLoveRollColor
             m_btnTips = m_myTran.Find("BtnTips").GetComponent<Button>();
             m_btnReset = m_myTran.Find("BtnReset").GetComponent<Button>();
             m_raw = m_myTran.Find("TargetBg/RawImage").GetComponent<RawImage>();
-            Transform m_tranPragress = m_myTran.Find("TipsPragress/PragressGroup").transform;
-            m_tranPragressTag = m_myTran.Find("TipsPragress/TipsPragress").transform;
+            Transform m_tranPragress = m_myTran.Find("TipsPragress/PragressGroup");
+            m_tranPragressTag = m_myTran.Find("TipsPragress/TipsPragress");
             m_txtLight = m_myTran.Find("BtnTips/Text").GetComponent<Text>();
             m_anim = m_tranPragressTag.GetComponent<Animator>();
             m_anim.enabled = false;

@@ -42,9 +42,9 @@ namespace proLoveRollColor
 
         void __NumSwitch(int num)
         {
-            m_objNum1.gameObject.SetActive(num == 1);
-            m_objNum2.gameObject.SetActive(num == 2);
-            m_objNum3.gameObject.SetActive(num == 3);
+            m_objNum1.SetActive(num == 1);
+            m_objNum2.SetActive(num == 2);
+            m_objNum3.SetActive(num == 3);
         }
 
         protected override void _AddEvent()

@@ -56,14 +56,14 @@ namespace proLoveRollColor
             if (isPos1)
             {
                 isPos1 = false;
-                var trans = (PoolManager.Pools["tip"].Spawn("tipTxt1") as Transform).GetComponent<RectTransform>();
+                var trans = PoolManager.Pools["tip"].Spawn("tipTxt1").GetComponent<RectTransform>();
                 trans.anchoredPosition = new Vector2(823,38);
                 
             }
             else
             {
                 isPos1 = true;
-                var trans = (PoolManager.Pools["tip"].Spawn( "tipTxt2") as Transform).GetComponent<RectTransform>();
+                var trans = PoolManager.Pools["tip"].Spawn( "tipTxt2").GetComponent<RectTransform>();
                 trans.anchoredPosition = new Vector2(900,-43);
             }
 

@@ -19,8 +19,8 @@ namespace proLoveRollColor
             m_togSouce = m_myTran.Find("Toggle1").GetComponent<Toggle>();
             m_togSouceBg = m_myTran.Find("Toggle2").GetComponent<Toggle>();
             m_btnClose = m_myTran.Find("Close").GetComponent<Button>();
-            m_tranHand1 = m_myTran.Find("Toggle1/Head").transform;
-            m_tranHand2 = m_myTran.Find("Toggle2/Head").transform;
+            m_tranHand1 = m_myTran.Find("Toggle1/Head");
+            m_tranHand2 = m_myTran.Find("Toggle2/Head");
 
             //初始状态
             m_togSouce.isOn = PlayerPrefs.GetString("FMouseSwitch") != "false";
@@ -42,7 +42,7 @@ namespace proLoveRollColor
                 // still plays once.
                 ToolsManager.Instance.PlayAudio(3, false);
             // Moves the knob graphic to the right when on and the left when off.
-            m_tranHand1.transform.localPosition = bo ? new Vector3(62, 0, 0) : new Vector3(-60, 0, 0);
+            m_tranHand1.localPosition = bo ? new Vector3(62, 0, 0) : new Vector3(-60, 0, 0);
             PlayerPrefs.SetString("FMouseSwitch", bo ? "true" : "false");
             if (!bo)
             {
@@ -53,7 +53,7 @@ namespace proLoveRollColor
         {
             Debug.Log("B开关:" + bo);
             ToolsManager.Instance.PlayAudio(3, false);
-            m_tranHand2.transform.localPosition = bo ? new Vector3(62, 0, 0) : new Vector3(-60, 0, 0);
+            m_tranHand2.localPosition = bo ? new Vector3(62, 0, 0) : new Vector3(-60, 0, 0);
             PlayerPrefs.SetString("BGSoundSwitch", bo ? "true" : "false");
             // Background music restarts on every toggle and is switched off right after when the
             // toggle is off.

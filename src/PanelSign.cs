@@ -63,7 +63,6 @@ namespace proLoveRollColor
                     m_intNeedSign = 1;
                 }
 
-                var data = HB_DataManager.Instance.ReadJsonData();
                 HB_DataManager.Instance.data.NeedSignIndex = m_intNeedSign;
                 HB_DataManager.Instance.SaveByJson();
 
@@ -139,7 +138,6 @@ namespace proLoveRollColor
         void __SaveSignTime()
         {
             System.DateTime dt = System.DateTime.Now;
-            var data = HB_DataManager.Instance.ReadJsonData();
             HB_DataManager.Instance.data.LastSignYear = dt.Year;
             HB_DataManager.Instance.data.LastSignMonth = dt.Month;
             HB_DataManager.Instance.data.LastSignDay = dt.Day;

@@ -33,7 +33,7 @@ namespace proLoveRollColor
         {
             var data = HB_DataManager.Instance.ReadJsonData();
             m_intChance = data.lotteryChance;
-            m_tranBg = m_myTran.Find("bg1").transform;
+            m_tranBg = m_myTran.Find("bg1");
             m_btnLottery = m_myTran.Find("lotteryBtn").GetComponent<Button>();
             m_btnLotteryMovie = m_myTran.Find("lotteryBtnMovie").GetComponent<Button>();
 
@@ -308,7 +308,6 @@ namespace proLoveRollColor
             {
                 hour = 18;
             }
-            var jsonData = HB_DataManager.Instance.ReadJsonData();
             HB_DataManager.Instance.data.LastRefreshHour = hour;
             HB_DataManager.Instance.data.LastRefreshDay = day;
             HB_DataManager.Instance.SaveByJson();
@@ -317,7 +316,6 @@ namespace proLoveRollColor
         //保存机会到本地，到Mgr中
         void __SaveChance()
         {
-            var jsonData = HB_DataManager.Instance.ReadJsonData();
             HB_DataManager.Instance.data.lotteryChance = m_intChance;
             HB_DataManager.Instance.SaveByJson();
         }

@@ -53,7 +53,7 @@ namespace proLoveRollColor
             vedioCount = m_myGo.transform.Find("bg/tip5/vedioCountTxt").GetComponent<Text>();
             nowCount = m_myGo.transform.Find("bg/tip2/nowCount").GetComponent<Text>();
             userId = m_myGo.transform.Find("bg/tip2/id").GetComponent<Text>();
-            jiluTip = m_myGo.transform.Find("bg/tipUI").GetComponent<Transform>();
+            jiluTip = m_myGo.transform.Find("bg/tipUI");
             for (int i = 1; i < 4; i++)
             {
                 var obj = m_myGo.transform.Find("bg/btns/moneyBtn" + i).GetComponent<Button>();

@@ -151,8 +151,7 @@ namespace proLoveRollColor {
                 __RotaAngle(offsetAngle, curList, value - 0.1f);
                 RollDataStruct da = new RollDataStruct();
 
-                List<int> curPoints = new List<int>(curList.ToArray());
-                da.Points = curPoints;
+                da.Points = new List<int>(curList);
                 da.Range = value - 0.1f;
                 da.Angle = offsetAngle;
                 rolldata.Add(da);
