@@ -158,12 +158,12 @@ namespace proLoveRollColor
         /// </summary>
         private void __SetFieldOfView(float view, float time)
         {
-            float Start = m_camMain.fieldOfView;
-            if(Start == view)
+            float current = m_camMain.fieldOfView;
+            if(current == view)
             {
                 return;
             }
-            DOTween.To(() => Start, (v) => { Start = v; m_camMain.fieldOfView = v; }, view, time).OnComplete(() => 
+            DOTween.To(() => current, (v) => { current = v; m_camMain.fieldOfView = v; }, view, time).OnComplete(() => 
              {
                  m_camMain.fieldOfView = view;
              });

@@ -59,8 +59,8 @@ namespace proLoveRollColor {
         {
             return GH.GetMyBest();
         }
-        public void SetBest(int source) {
-            GH.SetMyBest(source);
+        public void SetBest(int score) {
+            GH.SetMyBest(score);
         }
         public bool IncomeExpensesMoney(int money)
         {
@@ -103,15 +103,15 @@ namespace proLoveRollColor {
         {
             __UnregisterParameter1Change(callback);
         }
-        public void InvokeParameter1Change(int str)
+        public void InvokeParameter1Change(int num)
         {
             if(m_MyParameter1ChangeEvent != null)
             {
-                m_MyParameter1ChangeEvent(str);
+                m_MyParameter1ChangeEvent(num);
             }
         }
         private event MyParameter1Change m_MyParameter1ChangeEvent;
-        private delegate void MyParameter1Change(int str);
+        private delegate void MyParameter1Change(int num);
         private Dictionary<Action<int>, MyParameter1Change> m_dicParameter1Change;
         public int Parameter1Exp;
 
@@ -124,15 +124,15 @@ namespace proLoveRollColor {
         {
             __UnregisterParameter2Change(callback);
         }
-        public void InvokeParameter2Change(int str)
+        public void InvokeParameter2Change(int num)
         {
             if (m_MyParameter2ChangeEvent != null)
             {
-                m_MyParameter2ChangeEvent(str);
+                m_MyParameter2ChangeEvent(num);
             }
         }
         private event MyParameter2Change m_MyParameter2ChangeEvent;
-        private delegate void MyParameter2Change(int str);
+        private delegate void MyParameter2Change(int num);
         private Dictionary<Action<int>, MyParameter2Change> m_dicParameter2Change;
         public int Parameter2Exp;
         private GoldHandle GH;

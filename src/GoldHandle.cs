@@ -47,9 +47,9 @@ namespace proLoveRollColor
         /// Overwrites unconditionally and saves at once; any "keep the higher score" check is up to
         /// the caller.
         /// </summary>
-        public void SetMyBest(int source)
+        public void SetMyBest(int score)
         {
-            __SetBest(source);
+            __SetBest(score);
         }
         public int GetGold()
         {
@@ -225,9 +225,9 @@ namespace proLoveRollColor
         {
             __ReadMyData();
         }
-        private void __SetBest(int source)
+        private void __SetBest(int score)
         {
-            m_myBest = source;
+            m_myBest = score;
             // PlayerPrefs.SetInt only queues the value; it reaches disk on PlayerPrefs.Save or a
             // normal application quit.
             PlayerPrefs.SetInt("MyBest", m_myBest);

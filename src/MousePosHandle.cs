@@ -83,8 +83,8 @@ namespace proLoveRollColor
         private void __EtnerUICheck()
         {
             // With no touch, as with a mouse, -1 asks about the mouse pointer.
-            int dd = Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1;
-            m_isEnterUI = UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(dd);
+            int fingerId = Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1;
+            m_isEnterUI = UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(fingerId);
         }
         private void __RemoveAtAll()
         {

@@ -113,7 +113,7 @@ namespace proLoveRollColor
                 // Start line for today's rotation, for example 3 March gives 300 + 30 = 330, so
                 // rows read lines 330 to 334. The largest value, December 31, gives 1200 + 310 =
                 // 1510, so both files need at least 1515 lines.
-                int some = dateNow.Month * 100 + dateNow.Day * 10;
+                int startLine = dateNow.Month * 100 + dateNow.Day * 10;
                 
                 // Splits on the newline character; a carriage return left at a line end stays in
                 // the name or image path.
@@ -121,7 +121,7 @@ namespace proLoveRollColor
                 string[] dataIcon = this.m_dataIcon.text.Split("\n"[0]);
                 for (int i = 0; i < 5; i++)
                 {
-                    int index = some + i;
+                    int index = startLine + i;
                     m_ListName[i].text = dataName[index];
                     // Each avatar is loaded as a 132 by 132 network image into its matching row.
                     ToolsManager.Instance.ReadNetImage2(dataIcon[index], new Vector2(132, 132), m_ListRaw[i]);

@@ -48,14 +48,14 @@ namespace proLoveRollColor
             m_btnTips = m_myTran.Find("BtnTips").GetComponent<Button>();
             m_btnReset = m_myTran.Find("BtnReset").GetComponent<Button>();
             m_raw = m_myTran.Find("TargetBg/RawImage").GetComponent<RawImage>();
-            Transform m_tranPragress = m_myTran.Find("TipsPragress/PragressGroup");
+            Transform tranPragress = m_myTran.Find("TipsPragress/PragressGroup");
             m_tranPragressTag = m_myTran.Find("TipsPragress/TipsPragress");
             m_txtLight = m_myTran.Find("BtnTips/Text").GetComponent<Text>();
             m_anim = m_tranPragressTag.GetComponent<Animator>();
             m_anim.enabled = false;
             // Despite the name, this label shows the gold balance, which is spent on hints.
             m_txtLight.text = DataManager.Instance.GetStrGold();
-            foreach (Transform item in m_tranPragress)
+            foreach (Transform item in tranPragress)
             {
                 m_listProgress.Add(item.gameObject);
             }
@@ -103,10 +103,10 @@ namespace proLoveRollColor
             }
             // Progress restarts every 15 levels; level 16 (index 15) lights one marker again,
             // level 15 (index 14) lights 15.
-            int i = level % 15 + 1;
+            int litCount = level % 15 + 1;
             for (int index = 0; index < m_listProgress.Count; index++)
             {
-                if (index < i)
+                if (index < litCount)
                 {
                     m_listProgress[index].SetActive(true);
                 }
@@ -128,9 +128,9 @@ namespace proLoveRollColor
                           m_tranPragressTag.position = origin;
                           // Picks audio clip 4, 5 or 6; Range(0f, 3f) stays below 3, so Floor
                           // gives 0 to 2.
-                          int ww = (int)Mathf.Floor(Random.Range(0f, 3f)) + 4;
-                          Debug.Log("索引多少：" + ww);
-                          ToolsManager.Instance.PlayAudio(ww, false);
+                          int audioIndex = (int)Mathf.Floor(Random.Range(0f, 3f)) + 4;
+                          Debug.Log("索引多少：" + audioIndex);
+                          ToolsManager.Instance.PlayAudio(audioIndex, false);
                       });
             }
             // The 3 coins are paid after one second, at the same moment the fly animation

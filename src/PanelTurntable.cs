@@ -108,28 +108,28 @@ namespace proLoveRollColor
             m_intChance -= 1;
             __ShowCount();
             __SwitchLotteryBtnEnable(false);
-            float tmpRSeek = UnityEngine.Random.Range(0f, 100f);
-            float f = 0;
+            float randomValue = UnityEngine.Random.Range(0f, 100f);
+            float angle = 0;
 
 
-            if (tmpRSeek < 10)
+            if (randomValue < 10)
             {
                 m_curGife = GifeType.god;
-                f = 60;
+                angle = 60;
             }
-            else if (tmpRSeek < 50)
+            else if (randomValue < 50)
             {
                 m_curGife = GifeType.red;
-                f = 0;
+                angle = 0;
             }
             else
             {
                 m_curGife = GifeType.thank;
-                f = 120;
+                angle = 120;
 
             }
-            f += UnityEngine.Random.Range(-25, 25);
-            float z = m_tranBg.rotation.z - 3600 + f;
+            angle += UnityEngine.Random.Range(-25, 25);
+            float z = m_tranBg.rotation.z - 3600 + angle;
 
             var euler = new Vector3(0, 0, z);
             m_tranBg.DORotate(euler,1).OnComplete(__LotteryComplete);

@@ -229,9 +229,9 @@ namespace proLoveRollColor
 
 
 
-        void __UsedOpenId2Server(string index)
+        void __UsedOpenId2Server(string openId)
         {
-            WeChatSingleton.Instance.WeChatLogin(index, (WeChatStruct info) =>
+            WeChatSingleton.Instance.WeChatLogin(openId, (WeChatStruct info) =>
             {
                 if (info != null)
                 {
@@ -243,7 +243,7 @@ namespace proLoveRollColor
                     }
                     else if (info.code == 0)
                     {
-                        __ServerTakeBonus(index);
+                        __ServerTakeBonus(openId);
                     }
                     else
                     {

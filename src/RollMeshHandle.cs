@@ -206,11 +206,11 @@ namespace proLoveRollColor {
                 if (m_AnimPragressRollUp >= rolldata.Count) {
                     // Once the roll-up finishes, a short tilt to 10° on z and back gives a settle
                     // wobble.
-                    Vector3 asd = m_myTran.rotation.eulerAngles;
-                    asd.z = 10;
-                    m_myTran.DORotate(asd, 0.1f).SetEase(Ease.Flash).OnComplete(() => {
-                        asd.z = 0;
-                        m_myTran.DORotate(asd, 0.5f);
+                    Vector3 euler = m_myTran.rotation.eulerAngles;
+                    euler.z = 10;
+                    m_myTran.DORotate(euler, 0.1f).SetEase(Ease.Flash).OnComplete(() => {
+                        euler.z = 0;
+                        m_myTran.DORotate(euler, 0.5f);
                     });
                     m_isCanUnfold = true;
                     __SetBoxData(m_dataRollUp);
@@ -291,9 +291,9 @@ namespace proLoveRollColor {
             float v = angle * Mathf.Deg2Rad;
             float x = thisV.x - offset;
             float y = thisV.y;
-            float w = Mathf.Cos(v) * x - Mathf.Sin(v) * y;
-            float z = Mathf.Cos(v) * y + Mathf.Sin(v) * x;
-            return new Vector3(w + offset, z, thisV.z);
+            float newX = Mathf.Cos(v) * x - Mathf.Sin(v) * y;
+            float newY = Mathf.Cos(v) * y + Mathf.Sin(v) * x;
+            return new Vector3(newX + offset, newY, thisV.z);
         }
     }
 

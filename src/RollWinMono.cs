@@ -83,12 +83,12 @@ namespace proLoveRollColor
         /// <summary>
         /// 是不是相同的
         /// </summary>
-        /// <param name="myIndex"></param>
-        /// <param name="v"></param>
+        /// <param name="index"></param>
+        /// <param name="otherIndex"></param>
         /// <returns></returns>
-        public bool SameGroup(int myIndex, int v)
+        public bool SameGroup(int index, int otherIndex)
         {
-            return __SameGroup(myIndex,v);
+            return __SameGroup(index,otherIndex);
         }
 
         // Use this for initialization
@@ -182,32 +182,32 @@ namespace proLoveRollColor
 
         /// <summary>
         /// Scans floors from the top (index 4) down and considers only floors at or below
-        /// LineAMaxFlool. The first copy of curNum found is removed, curNum becomes -1 and Source
+        /// maxFloor. The first copy of curNum found is removed, curNum becomes -1 and Source
         /// goes up by one. An empty or just-emptied floor lowers the bound, but only for the rest
         /// of this call.
         /// </summary>
-        private void __FromNumCheckLine(ref int curNum, List<List<int>> m_CurALine, int LineAMaxFlool, string str)
+        private void __FromNumCheckLine(ref int curNum, List<List<int>> line, int maxFloor, string str)
         {
-            for (var i = m_CurALine.Count - 1; i >= 0; i--)
+            for (var i = line.Count - 1; i >= 0; i--)
             {
-                if (LineAMaxFlool <= i)//#当前行小于找到的可返回的行。 跳过 无限返回。
+                if (maxFloor <= i)//#当前行小于找到的可返回的行。 跳过 无限返回。
                 {
-                    if (m_CurALine[i] != null && m_CurALine[i].Count > 0)
+                    if (line[i] != null && line[i].Count > 0)
                     {
-                        for (var j = m_CurALine[i].Count - 1; j >= 0; j--)
+                        for (var j = line[i].Count - 1; j >= 0; j--)
                         {
-                            if (curNum == m_CurALine[i][j])
+                            if (curNum == line[i][j])
                             {
                                 // Removing the piece from the working copy means a piece listed
                                 // twice in the order can match only once.
-                                m_CurALine[i].Remove(curNum);
+                                line[i].Remove(curNum);
                                 curNum = -1;
                                 Source++;
-                                if (m_CurALine[i].Count > 0)
+                                if (line[i].Count > 0)
                                 {
                                     break;//查找下条
                                 }
-                                LineAMaxFlool = i - 1;
+                                maxFloor = i - 1;
 
                                 break;
                             }
@@ -215,7 +215,7 @@ namespace proLoveRollColor
                     }
                     else
                     {
-                        LineAMaxFlool = i - 1;
+                        maxFloor = i - 1;
 
                     }
                 }
@@ -576,35 +576,35 @@ namespace proLoveRollColor
 
         /// <summary>
         /// This is the mirror of __FromNumCheckLine. Floors are scanned upward from index 0, and
-        /// only floors at or below LineAMinFlool are considered. An empty or just-emptied floor
+        /// only floors at or below minFloor are considered. An empty or just-emptied floor
         /// raises that bound to the next floor within this call.
         /// </summary>
-        private void __FromNumCheckLine2(ref int curNum, List<List<int>> m_CurLine, int LineAMinFlool, string str)
+        private void __FromNumCheckLine2(ref int curNum, List<List<int>> line, int minFloor, string str)
         {
-            for (var i = 0; i < m_CurLine.Count; i++)
+            for (var i = 0; i < line.Count; i++)
             {
-                if (LineAMinFlool >= i)
+                if (minFloor >= i)
                 {
-                    if (m_CurLine[i] != null && m_CurLine[i].Count > 0)
+                    if (line[i] != null && line[i].Count > 0)
                     {
-                        for (var j = 0; j < m_CurLine[i].Count; j++)
+                        for (var j = 0; j < line[i].Count; j++)
                         {
-                            if (curNum == m_CurLine[i][j])
+                            if (curNum == line[i][j])
                             {
-                                m_CurLine[i].Remove(curNum);
+                                line[i].Remove(curNum);
                                 curNum = -1;
-                                if (m_CurLine[i].Count > 0)
+                                if (line[i].Count > 0)
                                 {
                                     break;//查找下条
                                 }
-                                LineAMinFlool = i + 1;
+                                minFloor = i + 1;
                                 break;
                             }
                         }
                     }
                     else
                     {
-                        LineAMinFlool = i + 1;
+                        minFloor = i + 1;
                     }
                 }
 

@@ -54,8 +54,8 @@ namespace proLoveRollColor
 
             MainManager.Instance.SetMap(m_objMap);
             UIManager.Instance.SwitchTipsBtn(true);
-            var m_texture = ToolsManager.Instance.ResourcesLoadTexture("MapImage/"+(level % 49));
-            UIManager.Instance.SetLevelAndTargetImage(level, m_texture);
+            var texture = ToolsManager.Instance.ResourcesLoadTexture("MapImage/"+(level % 49));
+            UIManager.Instance.SetLevelAndTargetImage(level, texture);
 
         }
 
