@@ -25,9 +25,9 @@ namespace proLoveRollColor
             m_UpdateEvent = null;
             m_EFSwitchEvent = null;
             m_OneSecondEvent = null;
-            Mph = new MousePosHandle();
-            Mph.SetCom(Com);
-            Mph.Init();
+            m_mousePosHandle = new MousePosHandle();
+            m_mousePosHandle.SetCom(Com);
+            m_mousePosHandle.Init();
             CH = new CustomsHandle();
             CH.SetCom(Com);
             CH.Init();
@@ -38,14 +38,14 @@ namespace proLoveRollColor
         /// </summary>
         private void __RemoveAtAll()
         {
-            Mph.RemoveAtAll();
+            m_mousePosHandle.RemoveAtAll();
             CH.RemoveAtAll();
             Resources.UnloadUnusedAssets();
             GC.Collect();
         }
-        private MousePosHandle Mph;
+        private MousePosHandle m_mousePosHandle;
         public CustomsHandle CH;
-        private MapHandle MPH;
+        private MapHandle m_mapHandle;
         public GameState State;
         public MainMono Com;
 
@@ -238,31 +238,31 @@ namespace proLoveRollColor
         /// </summary>
         private void __SetMap(GameObject go)
         {
-            MPH = new MapHandle();
-            MPH.SetCom(Com);
-            MPH.SetMap(go);
-            MPH.Init();
+            m_mapHandle = new MapHandle();
+            m_mapHandle.SetCom(Com);
+            m_mapHandle.SetMap(go);
+            m_mapHandle.Init();
         }
         /// <summary>
-        /// Needs SetMap first. Otherwise MPH is null and this throws.
+        /// Needs SetMap first. Otherwise m_mapHandle is null and this throws.
         /// </summary>
         private void __OnTips()
         {
-            MPH.OnTips();
+            m_mapHandle.OnTips();
         }
         private void __RemoveMap()
         {
-            if(MPH != null)
+            if(m_mapHandle != null)
             {
-                MPH.RemoveAtAll();
+                m_mapHandle.RemoveAtAll();
             }
         }
 
         private void __RollSwitch(GameObject obj)
         {
-            if(MPH != null)
+            if(m_mapHandle != null)
             {
-                MPH.SwitchRoll(obj);
+                m_mapHandle.SwitchRoll(obj);
             }
         }
 
@@ -298,9 +298,9 @@ namespace proLoveRollColor
         }
         private void __Reset()
         {
-            if(MPH != null)
+            if(m_mapHandle != null)
             {
-                MPH.Reset();
+                m_mapHandle.Reset();
             }
         }
         #region 单例

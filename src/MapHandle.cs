@@ -102,7 +102,7 @@ namespace proLoveRollColor {
         private void __SwitchRoll(GameObject go) {
             if (m_dic != null && m_dic.ContainsKey(go)) {
                 var curRoll = m_dic[go];
-                if (curRoll.handle.SwitchRoll()) {
+                if (curRoll.handle.IsRollUp()) {
                     if (curRoll.handle.StartUnfold()) {
                         m_listOrder.Add(curRoll.index);
                         __ShowOrder();

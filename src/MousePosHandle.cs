@@ -49,7 +49,7 @@ namespace proLoveRollColor
             // The UI check runs only on the press frame, and that result holds until release.
             if (Input.GetMouseButtonDown(0))
             {
-                __EtnerUICheck();
+                __EnterUICheck();
                 m_IsClick = true;
             }
 
@@ -80,7 +80,7 @@ namespace proLoveRollColor
             }
         }
         //判断是否点击UI
-        private void __EtnerUICheck()
+        private void __EnterUICheck()
         {
             // With no touch, as with a mouse, -1 asks about the mouse pointer.
             int fingerId = Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1;

@@ -12,7 +12,7 @@ namespace proLoveRollColor
         Button m_btnSetting;//设置
         Button m_btnReset;//重置
         Button m_btnTips;//提示
-        Text m_txtLight;
+        Text m_txtGold;
         RawImage m_raw;
         List<GameObject> m_listProgress;
         Transform m_tranPragressTag;
@@ -50,11 +50,10 @@ namespace proLoveRollColor
             m_raw = m_myTran.Find("TargetBg/RawImage").GetComponent<RawImage>();
             Transform tranPragress = m_myTran.Find("TipsPragress/PragressGroup");
             m_tranPragressTag = m_myTran.Find("TipsPragress/TipsPragress");
-            m_txtLight = m_myTran.Find("BtnTips/Text").GetComponent<Text>();
+            m_txtGold = m_myTran.Find("BtnTips/Text").GetComponent<Text>();
             m_anim = m_tranPragressTag.GetComponent<Animator>();
             m_anim.enabled = false;
-            // Despite the name, this label shows the gold balance, which is spent on hints.
-            m_txtLight.text = DataManager.Instance.GetStrGold();
+            m_txtGold.text = DataManager.Instance.GetStrGold();
             foreach (Transform item in tranPragress)
             {
                 m_listProgress.Add(item.gameObject);
@@ -68,7 +67,7 @@ namespace proLoveRollColor
             m_btnSetting.onClick.AddListener(__OnSetting);
             m_btnTips.onClick.AddListener(__OnTips);
             m_btnReset.onClick.AddListener(__OnReset);
-            DataManager.Instance.RegisterMoneyChange(__OnLight);
+            DataManager.Instance.RegisterMoneyChange(__OnMoneyChange);
         }
         private void __OnReset()
         {
@@ -83,11 +82,11 @@ namespace proLoveRollColor
                 m_btnTips.enabled = bo;
             }
         }
-        private void __OnLight(string str)
+        private void __OnMoneyChange(string str)
         {
-            if (m_txtLight)
+            if (m_txtGold)
             {
-                m_txtLight.text = str;
+                m_txtGold.text = str;
             }
         }
         private void __SetLevelAndTargetImage(int level, Texture tex)
@@ -186,7 +185,7 @@ namespace proLoveRollColor
         {
             m_btnSetting.onClick.RemoveListener(__OnSetting);
             m_btnTips.onClick.RemoveListener(__OnTips);
-            DataManager.Instance.UnregisterMoneyChange(__OnLight);
+            DataManager.Instance.UnregisterMoneyChange(__OnMoneyChange);
         }
     }
 }

@@ -10,11 +10,11 @@ namespace proLoveRollColor
     /// </summary>
     public class PanelRain : BasePanel
     {
-        private GameObject m_tranRain;
+        private GameObject m_objRain;
         private List<redPageData> m_listRain;
         private int m_intNeedCreate;
         private float m_flTime;
-        private float m_intMoney;
+        private float m_flMoney;
 
         private HB_JsonData data;
         public PanelRain()
@@ -27,15 +27,15 @@ namespace proLoveRollColor
             data = Singleton<HB_DataManager>.Instance.data;
             m_listRain = new List<redPageData>();
 
-            m_tranRain = this.m_myTran.Find("RedPage").gameObject;
+            m_objRain = this.m_myTran.Find("RedPage").gameObject;
             // At one envelope every 0.125 s, 40 envelopes take about 5 s, leaving time before the
             // 7 s finish.
             m_intNeedCreate = 40;
-            m_intMoney = 0f;
+            m_flMoney = 0f;
 
 
 
-            MainManager.Instance.RegisterUpdate(__Updata);
+            MainManager.Instance.RegisterUpdate(__Update);
             ToolsManager.Instance.DelayCall(7f, __GameFinish);
 
         }
@@ -47,11 +47,11 @@ namespace proLoveRollColor
             if (data.TotleRedMoney < 99.2f && data.isOpenRedPacket)
             {
                 UIManager.Instance.ShowPanel<PanelRedEnvelope>(panelLevel.Normal);
-                m_intMoney = m_intMoney / 100.0f;
-                UIManager.Instance.SetRedEnvelopeCur(m_intMoney);
+                m_flMoney = m_flMoney / 100.0f;
+                UIManager.Instance.SetRedEnvelopeCur(m_flMoney);
             }
         }
-        private void __Updata()
+        private void __Update()
         {
             m_flTime += Time.deltaTime;
             // Resetting to zero rather than subtracting drops the overshoot, so frame rate
@@ -84,7 +84,7 @@ namespace proLoveRollColor
 
             // The spawn position passed here is replaced by the local position on the next line,
             // 1000 units above the panel origin.
-            GameObject go = GameObject.Instantiate(m_tranRain, new Vector3(Random.Range(-550, 200), 0, 0),
+            GameObject go = GameObject.Instantiate(m_objRain, new Vector3(Random.Range(-550, 200), 0, 0),
                 Quaternion.identity, m_myTran);
             go.transform.localPosition = new Vector3(Random.Range(-550, 200), 1000, 0);
             Button btn = go.GetComponent<Button>();
@@ -98,7 +98,7 @@ namespace proLoveRollColor
         private void OnButtonClick(GameObject obj)
         {
             // Unsubscribing and hiding keeps one envelope from counting more than once.
-            m_intMoney += 1f;
+            m_flMoney += 1f;
             obj.SetActive(false);
             EventTriggerListener.Get(obj).onDown -= OnButtonClick;
         }
@@ -108,7 +108,7 @@ namespace proLoveRollColor
         }
         protected override void _RemoveAtAll()
         {
-            MainManager.Instance.UnregisterUpdate(__Updata);
+            MainManager.Instance.UnregisterUpdate(__Update);
         }
 
     }

@@ -31,11 +31,11 @@ namespace proLoveRollColor
         {
             base._AddEvent();
             m_btnClose.onClick.AddListener(__OnClick);
-            m_togSouce.onValueChanged.AddListener(__Tog1Change1);
-            m_togSouceBg.onValueChanged.AddListener(__Tog1Change2);
+            m_togSouce.onValueChanged.AddListener(__Tog1Change);
+            m_togSouceBg.onValueChanged.AddListener(__Tog2Change);
 
         }
-        private void __Tog1Change1(bool bo)//Tog1=方块音效
+        private void __Tog1Change(bool bo)//Tog1=方块音效
         {           
             Debug.Log("A开关:" + bo);
                 // The click sound plays before the sound switch is applied, so turning it off
@@ -49,7 +49,7 @@ namespace proLoveRollColor
                 ToolsManager.Instance.SwitchAudio(false);
             }
         }
-        private void __Tog1Change2(bool bo)//Tog2=背景音乐
+        private void __Tog2Change(bool bo)//Tog2=背景音乐
         {
             Debug.Log("B开关:" + bo);
             ToolsManager.Instance.PlayAudio(3, false);

@@ -160,7 +160,7 @@ namespace proLoveRollColor
         {
             if (type == GifeType.red)
             {
-                __RadGettingCount();
+                __RedGettingCount();
             }
             else if (type == GifeType.god)
             {
@@ -170,7 +170,7 @@ namespace proLoveRollColor
 
 
         //红包数结算
-        void __RadGettingCount()
+        void __RedGettingCount()
         {
             var info = HB_DataManager.Instance.ReadJsonData();
             float tmpTotalRed = (float)info.AccumulativeRedMoney;//总值

@@ -12,7 +12,7 @@ namespace proLoveRollColor {
     /// step per update.
     /// </summary>
     public class RollMeshHandle {
-        private MeshFilter mesh;
+        private MeshFilter meshFilter;
         private Transform m_myTran;
         private Vector3[] myVectors;
         private List<int> curList;
@@ -57,8 +57,8 @@ namespace proLoveRollColor {
             return __StartRollUp();
         }
 
-        public bool SwitchRoll() {
-            return __SwitchRoll();
+        public bool IsRollUp() {
+            return __IsRollUp();
         }
 
 
@@ -71,11 +71,11 @@ namespace proLoveRollColor {
                 return;
             }
             m_myTran = obj.transform;
-            mesh = obj.GetComponent<MeshFilter>();
+            meshFilter = obj.GetComponent<MeshFilter>();
             m_box = obj.GetComponent<BoxCollider>();
             m_AnimPragressUnfold = -1;
             m_AnimPragressRollUp = 0;
-            myVectors = mesh.mesh.vertices;
+            myVectors = meshFilter.mesh.vertices;
             rolldata = new List<RollDataStruct>();
             __InitGetData();
             __AddEvent();
@@ -105,7 +105,7 @@ namespace proLoveRollColor {
             }
         }
         
-        private bool __SwitchRoll() {
+        private bool __IsRollUp() {
             return m_state == RollState.RollUp;
         }
 
@@ -126,10 +126,10 @@ namespace proLoveRollColor {
             curList = new List<int>();
             remainingList = new List<int>();
             float value = 0;
-            for (int i = 0; i < mesh.mesh.vertices.Length; i++) {
+            for (int i = 0; i < meshFilter.mesh.vertices.Length; i++) {
                 remainingList.Add(i);
-                if (mesh.mesh.vertices[i].x > value) {
-                    value = mesh.mesh.vertices[i].x;
+                if (meshFilter.mesh.vertices[i].x > value) {
+                    value = meshFilter.mesh.vertices[i].x;
                 }
             }
 
@@ -161,8 +161,8 @@ namespace proLoveRollColor {
             m_AnimPragressRollUp = rolldata.Count;
             m_AnimPragressUnfold = -1;
             m_isCanUnfold = true;
-            mesh.mesh.vertices = myVectors;
-            mesh.mesh.RecalculateNormals();
+            meshFilter.mesh.vertices = myVectors;
+            meshFilter.mesh.RecalculateNormals();
             m_state = RollState.RollUp;
         }
 
@@ -178,8 +178,8 @@ namespace proLoveRollColor {
 
                 RollDataStruct da = rolldata[m_AnimPragressUnfold];
                 __RotaAngle(-da.Angle, da.Points, da.Range);
-                mesh.mesh.vertices = myVectors;
-                mesh.mesh.RecalculateNormals();
+                meshFilter.mesh.vertices = myVectors;
+                meshFilter.mesh.RecalculateNormals();
                 m_AnimPragressUnfold--;
                 // If a roll-up was asked for during the unroll, it starts here once the unroll is
                 // finished.
@@ -200,8 +200,8 @@ namespace proLoveRollColor {
                 }
                 RollDataStruct da = rolldata[m_AnimPragressRollUp];
                 __RotaAngle(da.Angle, da.Points, da.Range);
-                mesh.mesh.vertices = myVectors;
-                mesh.mesh.RecalculateNormals();
+                meshFilter.mesh.vertices = myVectors;
+                meshFilter.mesh.RecalculateNormals();
                 m_AnimPragressRollUp++;
                 if (m_AnimPragressRollUp >= rolldata.Count) {
                     // Once the roll-up finishes, a short tilt to 10° on z and back gives a settle

@@ -53,7 +53,7 @@ namespace proLoveRollColor
         /// Counts the pieces matched during the latest __CheckWin run. It is reset to zero at the
         /// start of each run.
         /// </summary>
-        private int Source = 0;//记录消除次数
+        private int m_matchCount = 0;//记录消除次数
 
         /// <summary>
         /// Maps each piece to its column and floor key, for example "A1" or "C4". It is filled in
@@ -182,7 +182,7 @@ namespace proLoveRollColor
 
         /// <summary>
         /// Scans floors from the top (index 4) down and considers only floors at or below
-        /// maxFloor. The first copy of curNum found is removed, curNum becomes -1 and Source
+        /// maxFloor. The first copy of curNum found is removed, curNum becomes -1 and m_matchCount
         /// goes up by one. An empty or just-emptied floor lowers the bound, but only for the rest
         /// of this call.
         /// </summary>
@@ -202,7 +202,7 @@ namespace proLoveRollColor
                                 // twice in the order can match only once.
                                 line[i].Remove(curNum);
                                 curNum = -1;
-                                Source++;
+                                m_matchCount++;
                                 if (line[i].Count > 0)
                                 {
                                     break;//查找下条
@@ -302,7 +302,7 @@ namespace proLoveRollColor
             var LineCMaxFlool = 4;
             var LineDMaxFlool = 4;
             var LineEMaxFlool = 4;
-            Source = 0;
+            m_matchCount = 0;
             // Walks the order from last to first, so the most recent move is matched against the
             // top floors first. Each piece tries columns A to E in turn and stops at the first
             // match.
@@ -329,7 +329,7 @@ namespace proLoveRollColor
             }
             // The level is won only when every entry in the order matched a piece. An empty order
             // gives 0 >= 0 and also reaches WinHandle.
-            if (Source >= m_listOrder.Count)
+            if (m_matchCount >= m_listOrder.Count)
             {
                 //胜利处理
                 MainManager.Instance.WinHandle();
